@@ -54,7 +54,6 @@ namespace UnityEngine
         {
             c.gameObject = this;
             c.name = name;
-            c.phase = 0;
             components.Add(c);
             return c;
         }
