@@ -38,17 +38,17 @@ public static class Program
                 "headTransform", Add<Transform>(names[i] + "Head"), "bodyTransform", Add<Transform>(names[i] + "Body"));
         }
         var switcher = Add<CharacterSwitcher>("CharacterSwitcher");
+        var ui = Add<UI>("UI");
         Set(switcher, "workerInput", inputs[0], "executiveInput", inputs[1], "managerInput", inputs[2],
             "speechBubble1", Off("Bubble1"), "speechBubble2", Off("Bubble2"), "speechBubble3", Off("Bubble3"), "speechBubble4", Off("Bubble4"),
             "bossHead", Add<Transform>("BossHead"), "bossMaterial", new Material(), "blackPanel", Off("BlackPanel"),
-            "endPanel", Off("EndPanel"), "UI", new GameObject("UI"), "credits", Off("Credits"),
+            "endPanel", Off("EndPanel"), "UI", ui.gameObject, "credits", Off("Credits"),
             "glassSource", Add<AudioSource>("Glass"), "kettleSource", Add<AudioSource>("Kettle"), "screamSource", Add<AudioSource>("Scream"));
         for (int i = 1; i <= 3; i++) Set(Add<CharacterSwitcherTrigger>("Switch" + i, 3 * i - 1), "characterSwitcher", switcher);
         Set(Add<CameraTrigger>("CameraZone", 8), "virtualCamera", new GameObject("VirtualCamera"));
-        var ui = GameObject.Find("UI").AddComponent<UI>();
         Set(ui, "workerController", controllers[0], "executiveController", controllers[1], "managerController", controllers[2],
             "characterSwitcher", switcher, "chargeBarImage", Add<Image>("ChargeBar"));
-        var wall = Add<Collider>("Wall", 12, 0);
+        var wall = Add<Collider>("Wall", 12);
         wall.size = new Vector3(1, 10, 1);
         Set(wall.gameObject.AddComponent<PlaySoundOnCollision>(), "wallSource", Add<AudioSource>("WallSound"));
     }

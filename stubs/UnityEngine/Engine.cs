@@ -143,8 +143,10 @@ namespace UnityEngine
             string[] messages = { "Awake", "Start", "FixedUpdate", "Update" };
             for (int i = 0; i < messages.Length; i++) {
                 foreach (var c in GameObject.all.Where(go => go.activeSelf).SelectMany(go => go.components).ToArray()) {
-                    if (i < 2 && c.phase > i) continue;
-                    c.phase = Math.Max(c.phase, i + 1);
+                    if (i < 2) {
+                        if (c.phase > i) continue;
+                        c.phase = i + 1;
+                    }
                     c.Call(messages[i]);
                 }
             }
